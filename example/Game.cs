@@ -107,7 +107,7 @@ public class Game
         return $"t={Time.time:F2} pos={local.transform.position} facing={local.transform.forward} look={Head(local).forward}"
             + $" cursor={Cursor.lockState} attacking={tag.IsAttacking} canAttack={tag.canAttack}"
             + $" snowballs=[{string.Join(" ", Snowballs.Select(s => s.transform.position))}] follow={followCam.transform.position}"
-            + $" remote={remote.transform.position} remoteCam={(Head(remote).gameObject.activeInHierarchy ? "on" : "off")}";
+            + $" remote={remote.transform.position} remoteCamOn={Head(remote).gameObject.activeInHierarchy}";
     }
 
     static void Main()

@@ -5,6 +5,7 @@ public class Movement : NetworkBehaviour
 {
     private CharacterController cc;
     private TagScript TS;                   // Access tag script 
+    private CannonManager CM;               // Access cannon manager
     
     #region Variables
 
@@ -37,6 +38,7 @@ public class Movement : NetworkBehaviour
     {
         cc = GetComponent<CharacterController>();
         TS = GetComponent<TagScript>();
+        CM = GetComponent<CannonManager>();
 
         // Remote players keep their avatar visible but their camera is switched off so only the
         // local camera renders.
@@ -54,6 +56,7 @@ public class Movement : NetworkBehaviour
         if(isLocalPlayer)
         {
             TS.Tagging();
+            CM.Fire();
             Move();
             
             return;

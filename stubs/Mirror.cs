@@ -1,5 +1,4 @@
-// Stand-in for the Mirror networking library, which cannot be had here: host mode, where a [Command]
-// runs straight on the server copy.
+// Stand-in for the Mirror networking library, which cannot be had here: host mode, commands run at once.
 using System.Linq;
 using UnityEngine;
 

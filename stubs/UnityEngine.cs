@@ -18,7 +18,7 @@ public struct Vector3(float x, float y, float z)
     public static Vector3 up => new(0, 1, 0);
     public static Vector3 forward => new(0, 0, 1);
 
-    public float this[int i]                    // 0 x, 1 y, 2 z
+    public float this[int i]
     {
         get => i == 0 ? x : i == 1 ? y : z;
         set { if (i == 0) x = value; else if (i == 1) y = value; else z = value; }
@@ -76,7 +76,7 @@ public class Object
 {
     public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
     {
-        var clone = new GameObject(original.name + "(Clone)") { layer = original.layer };
+        var clone = new GameObject(original.name + "(Clone)");
         foreach (var component in original.components.Skip(1))    // all but its Transform
             clone.components.Add(component.CopyTo(clone));
         clone.transform.localPosition = position;
@@ -215,9 +215,8 @@ public enum ForceMode { Impulse }
 public class Rigidbody : Component
 {
     public Vector3 velocity;
-    public float mass = 1;
 
-    public void AddForce(Vector3 force, ForceMode mode) => velocity += force * (1 / mass);   // mode is Impulse
+    public void AddForce(Vector3 force, ForceMode mode) => velocity += force;   // an impulse on a mass of 1
 }
 
 public static class Physics
@@ -281,14 +280,14 @@ public static class Engine
 
     public static void DrawGizmos() => All<MonoBehaviour>().ToList().ForEach(b => Send(b, "OnDrawGizmos"));
 
-    // Components on switched-on objects still in the scene, read from a copy of it.
+    // On switched-on objects in the scene, read from a copy of it.
     internal static IEnumerable<T> All<T>() where T : Component =>
         objects.ToArray().Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>());
 
     internal static void Schedule(MonoBehaviour owner, float delay, IEnumerator routine) =>
         waiting.Add((owner, Time.time + delay, routine));
 
-    // To the next yield; a WaitForSeconds resumes after its time, anything else the next frame.
+    // To the next yield; a WaitForSeconds resumes after its time, else the next frame.
     internal static void Run(MonoBehaviour owner, IEnumerator routine)
     {
         if (routine.MoveNext()) Schedule(owner, (routine.Current as WaitForSeconds)?.seconds ?? 0, routine);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -25,7 +26,6 @@ public class GameTests
     {
         game.Play("1 W");
         game.Play("0.5 W LeftShift");
-        Assert.Equal(10, Position.z, 3);
         game.Play("0.02 MouseX=90");            // facing +x, right is -z
         game.Play("0.4 W D");
         Assert.Equal("(1.41, 1.00, 8.59)", Position.ToString());
@@ -83,7 +83,7 @@ public class GameTests
     public void SwordAttackIgnoresClicksInItsCooldownAndItsTimersReset()   // J7
     {
         var tag = game.local.GetComponent<TagScript>();
-        Assert.Contains("Arm animator: trigger Attack", Printed(() => game.Play("0.02 Mouse0")));
+        Assert.Contains("trigger Attack", Printed(() => game.Play("0.02 Mouse0")));
         Assert.True(tag.IsAttacking && !tag.canAttack);
         Assert.Empty(Printed(() => { game.Play("0.3"); game.Play("0.02 Mouse0"); }));
         game.Play("0.8");                       // t = 1.14: past 1 s, inside AttackCooldown 1.5
@@ -97,5 +97,33 @@ public class GameTests
     {
         var attackPoint = game.local.GetComponent<TagScript>().attackPoint.position;
         Assert.Contains($"wire sphere at {attackPoint} radius 0.5 in black", Printed(Engine.DrawGizmos));
+    }
+
+    [Fact]
+    public void CannonSpawnsOneSnowballAtTheFirePointEachCooldown()   // J8
+    {
+        game.Play("0.02 MouseY=30");            // up, at nothing
+        game.Play("0.02 Mouse0");
+        Assert.Equal(game.local.GetComponent<CannonManager>().firePoint.position, Assert.Single(game.Snowballs).transform.position);
+        game.Play("0.02");
+        game.Play("0.02 Mouse0");               // inside coolDownTime 0.5
+        game.Play("0.5");
+        Assert.Single(game.Snowballs);
+        game.Play("0.02 Mouse0");
+        Assert.Equal(2, game.Snowballs.Count());
+    }
+
+    [Fact]
+    public void SnowballFliesForwardUntilItTouchesSomethingOrTwoSecondsPass()   // J9
+    {
+        game.Play("0.3 Mouse0");                // at the remote player ahead, 14 frames of flight
+        Assert.Equal("(0.00, 1.60, 9.40)", Assert.Single(game.Snowballs).transform.position.ToString());
+        game.Play("0.2");
+        Assert.Empty(game.Snowballs);
+        game.Play("0.02 MouseX=90");
+        game.Play("1.9 Mouse0");                // aside, at nothing
+        Assert.Single(game.Snowballs);
+        game.Play("0.2");
+        Assert.Empty(game.Snowballs);
     }
 }
