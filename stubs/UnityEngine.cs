@@ -58,7 +58,7 @@ public static class Mathf
     public static float Clamp(float value, float min, float max) => Math.Clamp(value, min, max);
 }
 
-public enum Color { black }                     // the colours that src/ names
+public enum Color { white, black }              // white, the gizmos' default
 
 public struct LayerMask
 {
